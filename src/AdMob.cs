@@ -80,6 +80,7 @@ public class AdMob : MonoBehaviour {
 		interstitial.OnAdOpening += this.HandleInterstitialOpened;
 		interstitial.OnAdClosed += this.HandleInterstitialClosed;
 		interstitial.OnAdLeavingApplication += this.HandleInterstitialLeftApplication;
+		interstitial.SetInAppPurchaseProcessor(new GoogleMobileAdsDemoHandler());
 		// Load an interstitial ad.
 		interstitial.LoadAd(createAdRequest());
 	}

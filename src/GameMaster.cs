@@ -539,7 +539,7 @@ public class GameMaster : MonoBehaviour
 	
 	public void SetMPStats()
 	{
-		
+		inputMPMenu.SetMPStats();
 	}
 	
 	public void ScreenShake()

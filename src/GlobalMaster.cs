@@ -83,29 +83,54 @@ public partial class GlobalMaster : MonoBehaviour{
 	
 	//King of the Hill ranking methods
 	public void SetTempRating(int opponentRating){
+		// booked as a loss until SetFinalRating, so a game left unfinished counts lost
+		originalRating = mpStats[0];
+		oppRating = opponentRating;
+		mpStats[0] = CalculateNewRating(originalRating, oppRating, 0);
+		mpStats[2]++;
+		SaveMPPrefs(false);
 	}
 	
 	public void SetFinalRating(){
+		mpStats[0] = CalculateNewRating(originalRating, oppRating, 1);
+		mpStats[1]++;
+		mpStats[2]--;
+		if(mpStats[3] < mpStats[0])
+		{
+			mpStats[3] = mpStats[0];
+		}
+		SaveMPPrefs(true);
 	}
 	
+	// Elo, K 32: winOrLoss 1 a win, 0 a loss
 	public int CalculateNewRating(int rating1, int rating2, int winOrLoss){
-		return 0;
+		float expected = 1f / (1f + Mathf.Pow(10f, (rating2 - rating1) / 400f));
+		return Mathf.RoundToInt(rating1 + 32 * (winOrLoss - expected));
 	}
 	
 	public void SetMyMPTeamInfo(int team, int pgFace, int cFace)
 	{
+		myMPTeamInfo[0] = team;
+		myMPTeamInfo[1] = pgFace;
+		myMPTeamInfo[2] = cFace;
 	}
 	
 	public void SaveMPPrefs(bool finalSave)
 	{
+		savingStats = true;
+		reloadStats = !finalSave;
+		OpenSavedGame(mpSave);
 	}
 	
 	public void LoadMPPrefs()
 	{
+		savingStats = false;
+		OpenSavedGame(mpSave);
 	}
 	
 	public void SaveAndReloadMPPrefs()
 	{
+		SaveMPPrefs(false);
 	}
 	
 	public void ShowSelectUI()
@@ -116,6 +141,15 @@ public partial class GlobalMaster : MonoBehaviour{
 		                                      false,
 		                                      true,
 		                                      OnSavedGameSelected);
+	}
+	
+	public void OnSavedGameSelected(SelectUIStatus status, ISavedGameMetadata game)
+	{
+		if(status == SelectUIStatus.SavedGameSelected)
+		{
+			savingStats = false;
+			OpenSavedGame(game.Filename);
+		}
 	}
 	
 	public void OpenSavedGame(string filename)

@@ -1,0 +1,5 @@
+public interface GameMasterListener
+{
+	void SetMPStats();
+	void GPLoggedIn(bool loggedIn);
+}
