@@ -45,7 +45,7 @@ static class Play
 			Program.Run(command);
 	}
 
-	static string Printed(Action action)
+	public static string Printed(Action action)
 	{
 		TextWriter console = Console.Out;
 		StringWriter printed = new StringWriter();
