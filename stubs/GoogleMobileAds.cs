@@ -16,9 +16,9 @@ namespace GoogleMobileAds.Api
 		public double Amount;
 	}
 
-	public enum Gender { Unknown, Male, Female }
+	public enum Gender { Male }
 
-	public enum AdPosition { Top, Bottom }
+	public enum AdPosition { Top }
 
 	public class AdSize
 	{

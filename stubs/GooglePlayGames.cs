@@ -17,7 +17,7 @@ namespace GooglePlayGames.BasicApi
 		}
 	}
 
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum DataSource { ReadCacheOrNetwork }
 
 	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 }

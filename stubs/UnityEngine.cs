@@ -173,7 +173,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Space, C, G, M, R, S, Escape }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{

@@ -141,9 +141,10 @@ public class MenuTests
 	public void FacesChangeOnOpenTeamsOnlyAndEachChoiceWaitsForItsConfirm()
 	{
 		Play.Start("tap TapToContinue", "key C", "wait 0.2");
+		Play.Gm.spriteMaster.teamCHead[10] = 59;
 		string o = Play.Do("tap CustPGBtn", "tap CustCBtn");
 		Assert.Contains("sprite CustPG = Head21", o);
-		Assert.Contains("sprite CustC = Head22", o);
+		Assert.Contains("sprite CustC = Head0", o);
 		o = Play.Do("tap CustTeamUp", "tap CustPGBtn");
 		Assert.Contains("show CustLock", o);
 		Assert.EndsWith("sound 6", o.TrimEnd());
