@@ -49,9 +49,27 @@ public static class Scene
 		ball.AddComponent<BasketBall>();
 		foreach (string player in new[] { "P1PG", "P1C", "P2PG", "P2C" })
 			GameObject.Find(player + "B").transform.parent = GameObject.Find(player).transform;
-		GameObject.Find("ResumeBtn").transform.parent = GameObject.Find("GameMenu").transform;
-		GameObject.Find("QuitGameBtn").transform.parent = GameObject.Find("GameMenu").transform;
-		GameObject.Find("GameOverBtn").transform.parent = GameObject.Find("GameOver").transform;
+		// each button under the panel that holds it, so a hidden panel's buttons can't be tapped
+		string[][] panels =
+		{
+			new[] { "IntroMainMenu", "QuickGameBtn", "CustBtn", "MPMenuBtn", "SettingsBtn", "StatisticsBtn", "AchievementsBtn",
+				"GooglePlayBtn", "Facebook", "Twitter", "QuitBtn" },
+			new[] { "SettingsMenu", "SettingsBackBtn", "SoundBtn", "MusicBtn", "ReplaysBtn", "LeftHandedBtn", "QuartersBtn",
+				"QuarterTimeBtn", "DifficultyBtn" },
+			new[] { "StatisticsMenu", "StatisticsBackBtn" },
+			new[] { "ReallyQuit", "YesQuit", "DontQuit" },
+			new[] { "EPWarning", "EPWarningYes" },
+			new[] { "CustMenu", "CustSaveBtn", "CustBackBtn", "CustResetBtn", "CustPGBtn", "CustCBtn", "CustTeamUp", "CustTeamDown" },
+			new[] { "CustConfirmParent", "CustNoBtn", "CustReallySave", "CustResetAllTeams", "CustDiscardChanges" },
+			new[] { "CustReallySave", "CustYesSaveBtn" },
+			new[] { "CustResetAllTeams", "CustYesResetBtn" },
+			new[] { "CustDiscardChanges", "CustYesDiscardBtn" },
+			new[] { "GameMenu", "ResumeBtn", "QuitGameBtn" },
+			new[] { "GameOver", "GameOverBtn" },
+		};
+		foreach (string[] panel in panels)
+			for (int i = 1; i < panel.Length; i++)
+				GameObject.Find(panel[i]).transform.parent = GameObject.Find(panel[0]).transform;
 
 		Engine.Step(Program.FrameTime);
 		splash.SendMessage("OnLevelWasLoaded", 1);

@@ -404,6 +404,7 @@ public class GameMaster : MonoBehaviour
 				settings[3] = 0;
 				globalMaster.canRecord = false;
 				SavePrefs(2);
+				SavePrefs(0);
 			}
 		}
 	}

@@ -136,6 +136,9 @@ public class Intro : MonoBehaviour {
 				else if(hit.transform == custBtn) {
 					StartCoroutine(ToCustMenu());
 				}
+				else if(hit.transform == mpMenuBtn) {
+					StartCoroutine(ToMPMenu());
+				}
 				else if(hit.transform == settingsBtn) {
 					ToSettingsMenu();
 				}

@@ -33,6 +33,9 @@ public class MenuTests
 		Assert.False(Play.Global.canRecord);
 		Assert.Equal("2,1,1,0,0,3,2,0,0,0", PlayerPrefs.GetString("Settings", null));
 		AssertLocks(4);
+		Play.Restart();
+		Assert.Equal(new[] { 5, 30, 6 }, Play.Gm.stats);
+		AssertLocks(4);
 	}
 
 	[Theory]
@@ -57,6 +60,7 @@ public class MenuTests
 	[InlineData("key G", "show StatisticsMenu")]
 	[InlineData("tap QuickGameBtn", "show MainMenuParent")]
 	[InlineData("tap CustBtn", "show CustomizationMenu")]
+	[InlineData("tap MPMenuBtn", "show MPMenu")]
 	[InlineData("tap SettingsBtn", "show SettingsMenu")]
 	[InlineData("tap StatisticsBtn", "show StatisticsMenu")]
 	public void TheMainMenuOpensEachScreenByKeyOrTap(string command, string shown)
@@ -85,6 +89,17 @@ public class MenuTests
 		Assert.Contains("open http://twitter.com/", Play.Do("tap Twitter"));
 		Play.Do("tap QuitBtn", "tap YesQuit");
 		Assert.True(Engine.quit);
+	}
+
+	[Fact]
+	public void AHiddenPanelsButtonsAndThoseUnderAConfirmDoNothing()
+	{
+		Play.Start("tap TapToContinue", "tap YesQuit");
+		Assert.False(Engine.quit);
+		Assert.DoesNotContain("show CustomizationMenu", Play.Do("tap QuitBtn", "tap CustBtn", "wait 0.2"));
+		Play.Do("tap DontQuit", "key C", "wait 0.2");
+		Assert.DoesNotContain("show Intro", Play.Do("tap CustYesSaveBtn", "wait 0.2"));
+		Assert.DoesNotContain("sprite CustPG", Play.Do("tap CustSaveBtn", "tap CustPGBtn"));
 	}
 
 	[Fact]
