@@ -61,6 +61,7 @@ public class Controls : MonoBehaviour
 		this.players = players;
 		quarter = 1;
 		curGameTime = gm.quarterTime;
+		buzzerTimer = 0;
 		for(int i = 1;i<3;i++)
 		{
 			score[i] = 0;
@@ -257,6 +258,11 @@ public class Controls : MonoBehaviour
 
 	public void PauseGame()
 	{
+		// the replay has stopped time and gives it back itself
+		if(replayOpen)
+		{
+			return;
+		}
 		if(Time.timeScale > 0)
 		{
 			Time.timeScale = 0;
@@ -273,7 +279,7 @@ public class Controls : MonoBehaviour
 
 	public void OpenReplay()
 	{
-		if(gm.globalMaster.canRecord)
+		if(gm.globalMaster.canRecord && Time.timeScale > 0)
 		{
 			replayOpen = true;
 			Time.timeScale = 0;

@@ -99,6 +99,16 @@ public class MatchTests
 		Assert.Equal(0f, Time.timeScale);
 		Play.Do("tap ReplayResumeBtn");
 		Assert.Equal(1f, Time.timeScale);
+
+		// pause and replay each wait for the other to end
+		Play.Do("key Escape");
+		Assert.DoesNotContain("replay plays", Play.Do("tap EveryplayBtn", "tap ReplayResumeBtn"));
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Contains("hide GameMenu", Play.Do("tap ResumeBtn"));
+		Assert.DoesNotContain("show GameMenu", Play.Do("tap EveryplayBtn", "key Escape"));
+		Assert.Equal(0f, Time.timeScale);
+		Play.Do("tap ReplayResumeBtn");
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
@@ -118,6 +128,17 @@ public class MatchTests
 		Assert.Equal("1,30,1", PlayerPrefs.GetString("Stats", null));
 		Assert.False(Play.Gm.spriteMaster.teamLocked[6]);
 		Assert.Contains("show MainMenuParent", Play.Do("tap GameOverBtn"));
+	}
+
+	[Fact]
+	public void AGameQuitDuringTheBuzzerLeavesTheNextGameRunning()
+	{
+		NewGame(OneQuarter, "QG1PBtn");
+		Play.Do("wait 31", "key Escape", "tap QuitGameBtn", "wait 0.2");
+		string o = Play.Do("tap QG1PBtn", "wait 3");
+		Assert.DoesNotContain("show GameOver", o);
+		Assert.Contains("text GameTime = 28", o);
+		Assert.Equal(0, Play.Gm.stats[0]);
 	}
 
 	[Fact]

@@ -11,15 +11,15 @@ public class OnlineTests
 {
 	static ISavedGameClient Client { get { return PlayGamesPlatform.Instance.SavedGame; } }
 
-	static void OpenSaved(Action<ISavedGameMetadata> then)
+	static void OpenSaved(Action<ISavedGameMetadata> then, string file = "mpStats")
 	{
-		Client.OpenWithAutomaticConflictResolution("mpStats", DataSource.ReadCacheOrNetwork,
+		Client.OpenWithAutomaticConflictResolution(file, DataSource.ReadCacheOrNetwork,
 			ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => then(game));
 	}
 
-	static void WriteSaved(byte[] data)
+	static void WriteSaved(byte[] data, string file = "mpStats")
 	{
-		OpenSaved(game => Client.CommitUpdate(game, new SavedGameMetadataUpdate.Builder().Build(), data, (status, written) => { }));
+		OpenSaved(game => Client.CommitUpdate(game, new SavedGameMetadataUpdate.Builder().Build(), data, (status, written) => { }), file);
 	}
 
 	static byte[] ReadSaved()
@@ -82,7 +82,8 @@ public class OnlineTests
 		g.ShowSelectUI();
 		Assert.Equal(Saved(1250, 6, 2, 1350), ReadSaved());
 
-		WriteSaved(Saved(1400, 9, 3, 1400));
+		// the chosen saved game is read, not the usual one
+		WriteSaved(Saved(1400, 9, 3, 1400), "chosenStats");
 		g.ShowSelectUI();
 		Assert.Equal(new[] { 1400, 9, 3, 1400 }, g.mpStats);
 
@@ -91,7 +92,7 @@ public class OnlineTests
 		g.LoadMPPrefs();
 		Assert.Equal(new[] { -1, -1, -1, -1 }, g.mpStats);
 		PlayGamesPlatform.Instance.Authenticate(ok => { }, false);
-		Assert.Equal(Saved(1400, 9, 3, 1400), ReadSaved());
+		Assert.Equal(Saved(1250, 6, 2, 1350), ReadSaved());
 	}
 
 	[Fact]
