@@ -112,7 +112,7 @@ public class Intro : MonoBehaviour {
 				gm.soundMaster.PlaySoundEffect(6);
 			}
 			else {
-				if(Everyplay.IsSupported()) {
+				if(Everyplay.IsSupported() && Everyplay.IsRecordingSupported()) {
 					replaysOn.SetActive(true);
 					replaysOff.SetActive(false);
 					gm.globalMaster.canRecord = true;
