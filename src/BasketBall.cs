@@ -10,7 +10,6 @@ public class BasketBall : MonoBehaviour {
 
 	private Transform tr;
 	private Rigidbody2D rb;
-	private Vector2 vec2;
 
 	private Transform p1Rim;
 	private Transform p2Rim;
@@ -21,8 +20,6 @@ public class BasketBall : MonoBehaviour {
 
 	private CircleCollider2D p1GoalControl;
 	private CircleCollider2D p2GoalControl;
-
-	private int rand;
 
 	void Awake()
 	{
