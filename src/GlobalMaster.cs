@@ -181,7 +181,7 @@ public partial class GlobalMaster : MonoBehaviour{
 				saveBytes.AddRange(BitConverter.GetBytes((UInt16)Mathf.Clamp(mpStats[3],0,65535)));
 				
 				byte[] data = saveBytes.ToArray();
-				SaveGame(game, data, TimeSpan.FromSeconds( Mathf.Clamp((Mathf.RoundToInt((mpStats[1] + saveMultiplier) * 2)),0,Mathf.Infinity) ));
+				SaveGame(game, data, TimeSpan.FromSeconds( Mathf.Clamp(Mathf.RoundToInt((mpStats[1] + saveMultiplier) * 2),0,Mathf.Infinity) ));
 			}
 			else
 			{
@@ -234,16 +234,16 @@ public partial class GlobalMaster : MonoBehaviour{
 		{
 			if(data.Length == 8)
 			{
-				if(mpStats[1] > System.BitConverter.ToUInt16(data,2) || mpStats[2] > System.BitConverter.ToUInt16(data,4))
+				if(mpStats[1] > BitConverter.ToUInt16(data,2) || mpStats[2] > BitConverter.ToUInt16(data,4))
 				{
 					SaveMPPrefs(true);
 				}
 				else
 				{
-					mpStats[0] = System.BitConverter.ToUInt16(data,0);
-					mpStats[1] = System.BitConverter.ToUInt16(data,2);
-					mpStats[2] = System.BitConverter.ToUInt16(data,4);
-					mpStats[3] = System.BitConverter.ToUInt16(data,6);
+					mpStats[0] = BitConverter.ToUInt16(data,0);
+					mpStats[1] = BitConverter.ToUInt16(data,2);
+					mpStats[2] = BitConverter.ToUInt16(data,4);
+					mpStats[3] = BitConverter.ToUInt16(data,6);
 				}
 				MultiplayerController.Instance.gmListener.SetMPStats();
 			}		
