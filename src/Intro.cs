@@ -393,17 +393,17 @@ public class Intro : MonoBehaviour {
 		if(gm.settings[3] == 1 && Everyplay.IsSupported() && Everyplay.IsRecordingSupported()) {
 			replaysOn.SetActive(true);
 			replaysOff.SetActive(false);
-			settingsBackBtn.transform.localPosition = new Vector2(-2.8f, -3.5f);
+			settingsBackBtn.localPosition = new Vector2(-2.8f, -3.5f);
 		}
 		else {
 			if(Everyplay.IsSupported() && Everyplay.IsRecordingSupported()) {
 				replaysOn.SetActive(false);
 				replaysOff.SetActive(true);
-				settingsBackBtn.transform.localPosition = new Vector2(-2.8f, -3.5f);
+				settingsBackBtn.localPosition = new Vector2(-2.8f, -3.5f);
 			}
 			else {
 				replaysBtn.gameObject.SetActive(false);
-				settingsBackBtn.transform.localPosition = new Vector2(0.0f, -3.5f);		
+				settingsBackBtn.localPosition = new Vector2(0.0f, -3.5f);		
 			}
 		}
 		
