@@ -8,7 +8,7 @@ public class MatchTests
 	const string TwoQuarters = "2,1,1,0,0,1,0,0,0,0";
 	const string HardWithReplays = "2,1,1,1,1,3,2,1,0,0";
 
-	static Controls C { get { return Play.Controls; } }
+	static Controls Controls { get { return Play.Controls; } }
 	static Transform At(string name) { return GameObject.Find(name).transform; }
 	static Rigidbody2D Body(string name) { return GameObject.Find(name).GetComponent<Rigidbody2D>(); }
 
@@ -36,11 +36,11 @@ public class MatchTests
 		Assert.Equal(-2.6f, At("P1Btn").position.y);
 		Assert.Equal(-10f, At("P2Btn").position.y);
 		Assert.True(Play.Gm.input1P.enabled && Play.Gm.input1P.cpuAlive);
-		Assert.True(C.tipOff);
-		Assert.Equal(4f, C.bBall.position.y);
+		Assert.True(Controls.tipOff);
+		Assert.Equal(4f, Controls.bBall.position.y);
 		Assert.DoesNotContain("P1Btn = Button1", Play.Do("tap P1Btn", "wait 0.9"));
 
-		Assert.False(C.tipOff);
+		Assert.False(Controls.tipOff);
 		Assert.True(Body("BBall").velocity.y > 0);
 		Assert.Contains("sprite P1Btn = Button1", Play.Do("press P1Btn"));
 		Assert.True(Body("P1PGB").velocity.y > 0 && Body("P1CB").velocity.y > 0);
@@ -85,7 +85,7 @@ public class MatchTests
 		Play.Do("key Escape");
 		Assert.Contains("show MainMenuParent", Play.Do("tap QuitGameBtn"));
 		Assert.Equal(1f, Time.timeScale);
-		Assert.False(C.enabled || Play.Gm.input1P.enabled);
+		Assert.False(Controls.enabled || Play.Gm.input1P.enabled);
 	}
 
 	[Fact]
@@ -120,7 +120,7 @@ public class MatchTests
 		for (int i = 0; i < 15; i++)
 			Assert.Contains("text P1Score = " + (i + 1) * 2, Shot("P2GoalControl", 5, -5) + Play.Do("wait 1"));
 		Assert.Contains("text GameTime = 0", Play.Do("wait 30"));
-		Assert.True(C.tipOff && C.buzzerBeater);
+		Assert.True(Controls.tipOff && Controls.buzzerBeater);
 		Assert.Contains("text GameTime = 30", Play.Do("wait 2"));
 		string o = Play.Do("wait 33");
 		Assert.Contains("text GameOverText = 30 - 0", o);
@@ -160,9 +160,9 @@ public class MatchTests
 	{
 		NewGame(OneQuarter, "QG2PBtn");
 		Play.Do("wait 1");
-		C.safeFromOwnGoal = guard;
+		Controls.safeFromOwnGoal = guard;
 		string o = Shot(hoop, y, vy);
-		Assert.Equal(score != null, C.tipOff);
+		Assert.Equal(score != null, Controls.tipOff);
 		if (score != null) Assert.Contains("text " + score, o);
 		else Assert.DoesNotContain("Score = 2", o);
 	}
@@ -173,9 +173,9 @@ public class MatchTests
 		NewGame(OneQuarter, "QG2PBtn");
 		Assert.DoesNotContain("Score = 2", Shot("P2GoalControl", 5, -5));
 		Play.Do("wait 1");
-		C.bBallBeingGrabbed = true;
+		Controls.bBallBeingGrabbed = true;
 		Assert.DoesNotContain("Score = 2", Shot("P2GoalControl", 5, -5));
-		C.bBallBeingGrabbed = false;
+		Controls.bBallBeingGrabbed = false;
 		Assert.Contains("text P1Score = 2", Play.Do("send BBall OnTriggerStay2D P2GoalControl"));
 	}
 
@@ -195,7 +195,7 @@ public class MatchTests
 		Shot("P2GoalControl", 5, -5);
 		Assert.True(CpuWaits().p2 < CpuWaits().p1);
 		Play.Do("wait 1", "send BBall OnCollisionEnter2D P2CB", "move BBall 7 3", "wait 0.03");
-		Assert.True(C.tipOff);
+		Assert.True(Controls.tipOff);
 		Assert.True(CpuWaits().p1 < CpuWaits().p2);
 	}
 
@@ -206,14 +206,14 @@ public class MatchTests
 		Play.Do("wait 1");
 		Play.Gm.bg = 1;
 		Play.Do("move BBall 7.5 3", "wait 0.1");
-		Assert.False(C.tipOff);
+		Assert.False(Controls.tipOff);
 		Play.Do("move BBall 8.5 3", "wait 0.1");
-		Assert.True(C.tipOff);
+		Assert.True(Controls.tipOff);
 		Play.Do("wait 1");
 		Play.Gm.bg = 0;
-		C.bBallPoss = 3;
+		Controls.bBallPoss = 3;
 		Play.Do("move P2PGB -7 0", "wait 0.1");
-		Assert.True(C.tipOff);
+		Assert.True(Controls.tipOff);
 	}
 
 	[Fact]
@@ -221,7 +221,7 @@ public class MatchTests
 	{
 		NewGame(OneQuarter, "QG2PBtn");
 		Play.Do("wait 31");
-		Assert.True(C.buzzerBeater);
+		Assert.True(Controls.buzzerBeater);
 		string o = Shot("P1GoalControl", 5, -5);
 		Assert.Contains("text P2Score = 2", o);
 		Assert.Contains("text ActionText = BUZZER BEATER", o);
@@ -230,7 +230,7 @@ public class MatchTests
 
 		NewGame(OneQuarter, "QG2PBtn");
 		Play.Do("wait 31", "move BBall 0 1", "wait 0.1");
-		Assert.False(C.buzzerBeater);
+		Assert.False(Controls.buzzerBeater);
 		Assert.DoesNotContain("Score", Shot("P1GoalControl", 5, -5));
 	}
 
@@ -239,16 +239,16 @@ public class MatchTests
 	{
 		NewGame(OneQuarter, "QG2PBtn");
 		Play.Do("wait 1");
-		C.safeFromOwnGoal = 1;
-		C.p1CollDisabled = C.p2CollDisabled = true;
+		Controls.safeFromOwnGoal = 1;
+		Controls.p1CollDisabled = Controls.p2CollDisabled = true;
 		Play.Do("move P1PGB 2 0", "push BBall 8 0", "send BBall OnCollisionEnter2D P1PGB");
-		Assert.Equal((1, 3, 0, 5f), (C.lastPoss, C.lastShot, C.safeFromOwnGoal, Body("BBall").velocity.x));
-		Assert.False(C.p1CollDisabled || C.p2CollDisabled);
+		Assert.Equal((1, 3, 0, 5f), (Controls.lastPoss, Controls.lastShot, Controls.safeFromOwnGoal, Body("BBall").velocity.x));
+		Assert.False(Controls.p1CollDisabled || Controls.p2CollDisabled);
 		Assert.True(At("P1CB").GetComponent<Collider2D>().enabled);
 		Play.Do("move P2CB 2 0", "send BBall OnCollisionEnter2D P2CB");
-		Assert.Equal((4, 2), (C.lastPoss, C.lastShot));
+		Assert.Equal((4, 2), (Controls.lastPoss, Controls.lastShot));
 		Play.Do("move P2PGB -2 0", "send BBall OnCollisionEnter2D P2PGB");
-		Assert.Equal((3, 3), (C.lastPoss, C.lastShot));
+		Assert.Equal((3, 3), (Controls.lastPoss, Controls.lastShot));
 	}
 
 	[Fact]
